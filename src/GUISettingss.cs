@@ -107,7 +107,7 @@ public class GUISettingss : MonoBehaviour
                 if (Application.platform == RuntimePlatform.WindowsPlayer)
                     Application.OpenURL("http://downloads.wordgame.example/Neven/downloads/Windows/Neven.zip");
                 if (Application.platform == RuntimePlatform.LinuxPlayer)
-                    Boo.Lang.Builtins.shell("xdg-open", "http://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip");
+                    Shell.shell("xdg-open", "http://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip");
 
             }
         }

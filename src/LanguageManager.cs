@@ -84,6 +84,7 @@ public class LanguageManager : MonoBehaviour
     public IEnumerator StartSequence()
     {
         SaveLangs();
+        GUISettingss.langsVersions = File.ReadAllText(langspath + separator + "version.txt");
         StartCoroutine(LoadLanguage(GUISettingss.defaultLanguage));
         StartCoroutine(GetNewLangs());
         while (!getDone)
@@ -140,6 +141,7 @@ public class LanguageManager : MonoBehaviour
                     }
                 }
                 GUISettingss.langsVersions = newLangVersions;
+                File.WriteAllText(langspath + separator + "version.txt", newLangVersions);
             }
         }
         getDone = true;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using Boo.Lang;
 using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
@@ -106,6 +105,7 @@ public partial class LetterGrid : MonoBehaviour
         FinalScore = 0;
         movescounter = 0;
         GUIAbout.coincharged = false;
+        StartCoroutine(checkPPPRegister());
         GetComponent<AudioSource>().clip = start;
         GetComponent<AudioSource>().volume = GUISettingss.volumeFX;
         GetComponent<AudioSource>().Play();
@@ -126,7 +126,7 @@ public partial class LetterGrid : MonoBehaviour
             Timer = 0;
             for (var i = 0; i < MappedHexArray.length; i++)
             {
-                var NevenObject = ((GameObject) MappedHexArray[i]).GetComponent<global::NevenObject>();
+                var NevenObject = ((GameObject) MappedHexArray[i]).GetComponent<global::WelvalioObject>();
                 if (!NevenObject.Selected)
                 {
                     var MeshRenderer = ((GameObject) MappedHexArray[i]).GetComponentInChildren<UnityEngine.MeshRenderer>();
@@ -282,7 +282,7 @@ public partial class LetterGrid : MonoBehaviour
 
     public IEnumerator AppendGrid()
     {
-        int n = WordDatabase.kn.Length;
+        int n = WordDatabase.wordsText.Length;
         string lastAssignedLetter = string.Empty;
         HexagonGridObject childHexObject = null;
         var evenNextVector = false;
@@ -309,7 +309,7 @@ public partial class LetterGrid : MonoBehaviour
                 for (var j = 0; j < missingCount; j++)
                 {
                     selectedLetter = UnityEngine.Random.Range(0, n - 1);
-                    assignedLetter = WordDatabase.kn[selectedLetter].ToString();
+                    assignedLetter = WordDatabase.wordsText[selectedLetter].ToString();
 
                     if (assignedLetter != " " && assignedLetter != "\n" && assignedLetter != null && assignedLetter != lastAssignedLetter)
                     {
@@ -381,7 +381,7 @@ public partial class LetterGrid : MonoBehaviour
         GridHeight = Rows;
         Database = gameObject.GetComponent<WordDatabase>();
 
-        int n = WordDatabase.kn.Length;
+        int n = WordDatabase.wordsText.Length;
         int totalLetters = Columns * Rows;
 
         int selectedLetter = 0;
@@ -396,7 +396,7 @@ public partial class LetterGrid : MonoBehaviour
             for (var j = 0; j < totalLetters; j++)
             {
                 selectedLetter = UnityEngine.Random.Range(0, n - 1);
-                assignedLetter = WordDatabase.kn[selectedLetter].ToString();
+                assignedLetter = WordDatabase.wordsText[selectedLetter].ToString();
 
                 if (assignedLetter != " " &&
                     assignedLetter != "\n" &&
