@@ -59,10 +59,14 @@ public static class Player
         return ((HexagonGridObject)((Array)LetterGrid.LetterGridArray[index / rows])[index % rows]).HexObject;
     }
 
+    static GameObject hovered;
+
     /// <summary>Presses on the first tile, moves over the others and releases, a frame a step.</summary>
     public static void Drag(params int[] indexes)
     {
         var tiles = indexes.Select(Tile).ToArray();
+        if (hovered != null) hovered.SendMessage("OnMouseExit");
+        hovered = tiles[tiles.Length - 1];
         tiles[0].SendMessage("OnMouseEnter");
         Input.SetMouseButton(true);
         tiles[0].SendMessage("OnMouseDown");

@@ -203,7 +203,7 @@ public class LanguageManager : MonoBehaviour
         for (int i = 0; i < words.Length; i++) {
             if (words[i].Contains(chars)) {
                 char[] letters = words[i].ToCharArray();
-                for (int x = 0; x < letters.Length - 1; x++) {
+                for (int x = 1; x < letters.Length; x++) {
                     if (letters[x] == favorite) {
                         letters[x] = letters[x - 1];
                         letters[x - 1] = favorite;

@@ -72,7 +72,7 @@ namespace UnityEngine.SceneManagement
     public class SceneManager
     {
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static string pending;
+        static List<string> pending = new List<string>();
 
         /// <summary>The player's side: how the scene of that name is built.</summary>
         public static void Register(string sceneName, Action build) { scenes[sceneName] = build; }
@@ -80,22 +80,25 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             Engine.Print("scene: " + sceneName + " asked for");
-            pending = sceneName;
+            pending.Add(sceneName);
         }
 
+        /// <summary>Builds the scenes asked for in this frame, in turn.</summary>
         internal static void EndFrame()
         {
-            if (pending == null) return;
-            var name = pending;
-            pending = null;
-            if (!scenes.ContainsKey(name))
+            var names = pending;
+            pending = new List<string>();
+            foreach (var name in names)
             {
-                Engine.Print("scene: there is no scene " + name);
-                return;
+                if (!scenes.ContainsKey(name))
+                {
+                    Engine.Print("scene: there is no scene " + name);
+                    continue;
+                }
+                Engine.ClearScene();
+                scenes[name]();
+                Engine.Print("scene: " + name + " loaded");
             }
-            Engine.ClearScene();
-            scenes[name]();
-            Engine.Print("scene: " + name + " loaded");
         }
     }
 }
