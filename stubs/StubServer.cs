@@ -16,7 +16,7 @@ namespace UnityEngine
         readonly HttpListener listener = new HttpListener();
         readonly string files;
 
-        /// <summary>Every line the stats server printed.</summary>
+        /// <summary>Every line the servers printed: the stats server's requests and every refusal.</summary>
         public readonly List<string> Printed = new List<string>();
 
         /// <summary>Serves the files under the given folder at address (host:port), and points WWW at it.</summary>
@@ -41,9 +41,7 @@ namespace UnityEngine
             byte[] body;
             if (host == "stats.example")
             {
-                var line = "stats server: " + WebUtility.UrlDecode(request.Substring(host.Length));
-                lock (Printed) Printed.Add(line);
-                Console.WriteLine(line);
+                Print("stats server: " + WebUtility.UrlDecode(request.Substring(host.Length)));
                 body = Encoding.UTF8.GetBytes("OK");
             }
             else if (context.Request.HttpMethod == "GET" && File.Exists(file))
@@ -51,13 +49,17 @@ namespace UnityEngine
             else
             {
                 context.Response.StatusCode = 403;
-                Console.WriteLine("stand-in server: refused " + context.Request.HttpMethod + " " + request);
+                Print("stand-in server: refused " + context.Request.HttpMethod + " " + request);
                 body = Encoding.UTF8.GetBytes("refused");
             }
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
         }
 
-        public void Stop() { listener.Close(); }
+        void Print(string line)
+        {
+            lock (Printed) Printed.Add(line);
+            Console.WriteLine(line);
+        }
     }
 }

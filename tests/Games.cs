@@ -157,6 +157,7 @@ public class Games : Play
     public void CoinCheckIsRefusedAndChargesNothing()
     {
         Game();
+        lock (Server.Printed) Assert.Contains("stand-in server: refused POST coins.wordgame.example/Neven/check.php", Server.Printed);
         Assert.Equal(0, GUIAbout.koins);
         Assert.False(GUIAbout.coincharged);
         Assert.False(Printed("sound: koin at volume 1"));
@@ -193,13 +194,11 @@ public class Parts : Play
     [Fact]
     public void WordCollectorFindsEachWordOnNeighbouringTilesOnce()
     {
-        Player.Command("scene Empty");
-        var board = new GameObject("board");
-        var words = board.AddComponent<WordDatabase>();
+        Game();
+        var words = Find<WordDatabase>();
         words.WordTable = new Hashtable { { "cat", 0 }, { "cats", 1 }, { "can", 2 }, { "sat", 3 }, { "at", 4 } };
         words.InternalsTable = new Hashtable { { "ca", 0 }, { "cat", 1 }, { "sa", 2 } };
-        var helper = board.AddComponent<HelperScript>();
-        GUISettingss.selectionLevel = 1;
+        var helper = Find<HelperScript>();
         helper.StartCoroutine(helper.WordCollector("cats" + "xnxx" + "xxxx" + "xxxx" + "xxxx"));
         Engine.Run(1);
         Assert.Equal(new[] { "cat", "cats", "can", "" }, helper.WordList.Cast<string>());
