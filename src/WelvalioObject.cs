@@ -39,8 +39,7 @@ public class WelvalioObject : MonoBehaviour {
 	void Select() {
 		if (Selected || !Selector.CheckCanSelect(gameObject)) return;
 		Selected = true;
-		var Renderer = GetComponentInChildren<MeshRenderer>();
-		Renderer.material.color = LetterGrid.SchemeColor(LetterGrid.activeArray[LetterGrid.colorChange]);
+		GetComponentInChildren<MeshRenderer>().material.color = LetterGrid.SchemeColor(LetterGrid.activeArray[LetterGrid.colorChange]);
 		LetterGrid.LettersSelected++;
 	}
 
