@@ -39,6 +39,7 @@ namespace UnityEngine
         static GUISkin defaultSkin = new GUISkin { name = "default" };
         static List<GUIControl> drawing = new List<GUIControl>();
         static Vector2? click;
+        static float clickX;
 
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static GUISkin skin { get { return current ?? defaultSkin; } set { current = value; } }
@@ -66,8 +67,6 @@ namespace UnityEngine
             click = null;
             return true;
         }
-
-        static float clickX;
 
         public static void Label(Rect position, string text) { Draw("Label", position, text, null); }
         public static void Label(Rect position, string text, GUIStyle style) { Draw("Label", position, text, null); }
