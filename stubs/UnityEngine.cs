@@ -396,7 +396,7 @@ namespace UnityEngine
             get { return materials[0]; }
             set
             {
-                shared = (Material[])materials.Clone();
+                shared = (Material[])shared.Clone();
                 shared[0] = value;
                 own = false;
             }

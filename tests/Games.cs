@@ -60,7 +60,7 @@ public class Games : Play
     [Fact]
     public void WordTooShortOrNotInTheListScoresNothing()
     {
-        var grid = Game();
+        Game();
         var words = Find<WordDatabase>();
         var pairs = from a in Enumerable.Range(0, 20) from b in Enumerable.Range(0, 20)
                     where Vector3.Distance(Player.Tile(a).transform.position, Player.Tile(b).transform.position) < 1 && a != b
@@ -166,7 +166,7 @@ public class Games : Play
     [Fact]
     public void TilesFlipAndLightUnderThePointerAndDeformWhileFalling()
     {
-        var grid = Game();
+        Game();
         var tile = Player.Tile(0);
         var before = Look(tile);
         Drag(0);
