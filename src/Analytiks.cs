@@ -63,8 +63,8 @@ public class Analytiks : MonoBehaviour
 
 		if (Application.platform == RuntimePlatform.WindowsPlayer)
 		{
-			var dir = Application.dataPath;
-			// Application.dataPath uses forward slashes, so they are swapped to keep the whole
+			var dir = Application.persistentDataPath;
+			// Application.persistentDataPath uses forward slashes, so they are swapped to keep the whole
 			// Windows path in one style.
 			dir = dir.Replace ("/", "\\");
 			logspath = dir + "\\Logs";
@@ -145,8 +145,7 @@ public class Analytiks : MonoBehaviour
 		// timeZone is never assigned in this class, so it is sent as null unless set elsewhere.
 		var fields=new object[] { "devicetype",devicetype,"osversion",osversion,"deviceversion",deviceversion,"devicemodel",devicemodel,"deviceid",device,"devicememsize",sysmemsize,"videomemsize",videomemsize,"batterylevel",batterle,"batterystatus",batteryst,"screenwidth",screenWidth,"screenheight",screenHeight,"timezone",timeZone,"charset",charset };
 		
-		// The serialized JSON is appended without URL escaping.
-		url += Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields));
+		url += Uri.EscapeDataString(Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields)));
 		
 		www = new WWW(url);
 		yield return www;
@@ -207,7 +206,7 @@ public class Analytiks : MonoBehaviour
 		// device type.
 		var fields=new object[] { "event",@event,"session",session,"totalsessions",totalsessions,"runs",runs,"osversion",osversion,"deviceversioType",devicetype,"deviceversion",deviceversion, "devicemodel",devicemodel,"deviceid",device,"timezone",timeZone,"charset",charset,"screenwidth",screenWidth,"screenheight",screenHeight,"mb",mb,"update",update };
 		
-		url += Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields));
+		url += Uri.EscapeDataString(Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields)));
 		
 		
 		var www1 = new WWW(url);

@@ -55,10 +55,10 @@ public class Deformation : MonoBehaviour
 			for (int i = 1; i < (tempVerts.Length); i++)
 			{
 				hit = default(RaycastHit);
-				distanse = verts[i].magnitude;
-				// Casts from the object's world position along the local vertex offset, as far as
-				// the vertex's own length.
-				if (Physics.Raycast(transform.position,verts[i],out hit,distanse))
+				distanse = transform.TransformVector(verts[i]).magnitude;
+				// Casts from the object's world position along the vertex offset turned into world
+				// space, as far as the vertex's own length.
+				if (Physics.Raycast(transform.position,transform.TransformVector(verts[i]),out hit,distanse))
                 {
 					tempvert2 = transform.InverseTransformPoint(hit.point);
 					blocked[i] = true;

@@ -103,11 +103,11 @@ public class GUISettingss : MonoBehaviour
         if (PlayIntroSound.publmayorversion != PlayIntroSound.mayorversion && !GUIAbout.unibill && !PlayIntroSound.isMobile) {
             if (GUI.Button(new Rect(maxwidth * 0.5f - 140, maxheight - 130, 280, 60), LanguageManager.GetText("Download New Version"))) {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
-                    Application.OpenURL("http://downloads.wordgame.example/Neven/downloads/MacOSX/Neven.zip");
+                    Application.OpenURL("https://downloads.wordgame.example/Neven/downloads/MacOSX/Neven.zip");
                 if (Application.platform == RuntimePlatform.WindowsPlayer)
-                    Application.OpenURL("http://downloads.wordgame.example/Neven/downloads/Windows/Neven.zip");
+                    Application.OpenURL("https://downloads.wordgame.example/Neven/downloads/Windows/Neven.zip");
                 if (Application.platform == RuntimePlatform.LinuxPlayer)
-                    Shell.shell("xdg-open", "http://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip");
+                    Shell.shell("xdg-open", "https://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip");
 
             }
         }

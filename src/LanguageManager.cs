@@ -63,7 +63,7 @@ public class LanguageManager : MonoBehaviour
                 System.IO.Directory.CreateDirectory(langspath);
         }
         if (Application.platform == RuntimePlatform.WindowsPlayer) {
-            string path = Application.dataPath;
+            string path = Application.persistentDataPath;
             path = path.Replace("/", "\\");
             langspath = path+"\\Languages";
             separator = "\\";
@@ -114,29 +114,31 @@ public class LanguageManager : MonoBehaviour
 
                 string[] onlines = newLangVersions.Split('\n');
                 string[] lines = GUISettingss.langsVersions.Split('\n');
-                for (int i = 0; i < lines.Length; i++) {
+                for (int i = 0; i < onlines.Length; i++) {
                     string[] newlLangInfo = onlines[i].Split(',');
-                    string[] langInfo = lines[i].Split(',');
-                    int newVer = int.Parse(newlLangInfo[1]);
+                    string[] langInfo = (i < lines.Length ? lines[i] : "").Split(',');
+                    int newVer = newlLangInfo.Length > 1 ? int.Parse(newlLangInfo[1]) : 0;
                     int oldVer;
-                    if (langInfo.Length > 0)
+                    if (langInfo.Length > 1)
                         oldVer = int.Parse(langInfo[1]);
                     else
                         oldVer = 1;
 
                     if (newVer > oldVer) {
 
-                        WWW www = new WWW(langsURL + langInfo[0] + ".txt");
+                        WWW www = new WWW(langsURL + newlLangInfo[0] + ".txt");
                         yield return www;
 
                         if (!string.IsNullOrEmpty(www.error)) {
                             Debug.Log(www.error);
+                            // Keeps the stored versions, so the pack is asked for again next time.
+                            newLangVersions = GUISettingss.langsVersions;
                         } else {
                             byte[] theFile = www.bytes;
-                            if (IsInLangsFolder(langInfo[0]))
-                                File.WriteAllBytes(langspath + separator + langInfo[0] + ".txt", theFile);
+                            if (IsInLangsFolder(newlLangInfo[0]))
+                                File.WriteAllBytes(langspath + separator + newlLangInfo[0] + ".txt", theFile);
                             else
-                                Debug.Log("Invalid language name: " + langInfo[0]);
+                                Debug.Log("Invalid language name: " + newlLangInfo[0]);
                         }
                     }
                 }

@@ -27,6 +27,7 @@ public partial class LetterGrid : MonoBehaviour
     public static int FinalScore;
     public bool GAMEOVER = false;
     public bool timeOver = false;
+    bool scoresStarted = false;
     public GUIStyle leftStyle;
     public GUIStyle rightStyle;
     public GUIStyle titleStyle;
@@ -243,7 +244,7 @@ public partial class LetterGrid : MonoBehaviour
                 GUI.Box(new Rect(sizeX, sizeY, w, h), timeOverImg[LanguageManager.loadedLang], string.Empty);
             else
                 GUI.Box(new Rect(sizeX, sizeY, w, h), gameOverImg[LanguageManager.loadedLang], string.Empty);
-            StartCoroutine(DelayedScores());
+            if (!scoresStarted) { scoresStarted = true; StartCoroutine(DelayedScores()); }
         }
 
         if (showInst)

@@ -24,11 +24,14 @@ public class Shell : MonoBehaviour {
 	
 	public static string shell(string filename, string arguments) {
 		var p = shellp(filename, arguments);
+		p.StandardInput.Close();
+		p.BeginErrorReadLine();
 		
-		// Reads standard output to the end before WaitForExit, so a full output pipe cannot block
-		// the child.
+		// Reads standard output to the end before WaitForExit, and standard error in the background,
+		// so a full pipe cannot block the child.
 		var output = p.StandardOutput.ReadToEnd();
 		p.WaitForExit();
+		p.Close();
 		return output;
 	}
 	

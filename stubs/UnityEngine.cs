@@ -96,6 +96,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { rotation = rotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
 
         public Vector3 InverseTransformPoint(Vector3 point) { return Quaternion.Inverse(rotation) * (point - position); }
+        public Vector3 TransformVector(Vector3 vector) { return rotation * vector; }
     }
 
     public class Behaviour : Component { }

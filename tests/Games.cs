@@ -103,6 +103,8 @@ public class Games : Play
         Player.Command("wait 2.1");
         Assert.True(Printed("sound: finish at volume 1"));
         Assert.True(Printed("scene: Scores asked for"));
+        Player.Command("wait 3");
+        Assert.Single(Engine.Printed, l => l == "scene: Scores asked for");
     }
 
     [Fact]

@@ -46,6 +46,9 @@ public class Menus : Play
         Assert.Equal(served, File.ReadAllText(LangsPath + "/version.txt"));
         Assert.Contains("How to play (updated)", File.ReadAllText(LangsPath + "/English.txt"));
         Assert.True(Shows("Get the New Version"));
+        File.WriteAllText(LangsPath + "/version.txt", "English,1\nFrench,1\nGerman,1\nItalian,1\nPortuguese,1\nSpanish,1\n");
+        Menu();
+        Assert.Equal(served, File.ReadAllText(LangsPath + "/version.txt"));
     }
 
     [Fact]
@@ -67,7 +70,7 @@ public class Menus : Play
         Menu();
         Assert.Equal(2, PlayIntroSound.publmayorversion);
         Click("Get the New Version");
-        Assert.Equal("xdg-open: http://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip\n", File.ReadAllText(opened));
+        Assert.Equal("xdg-open: https://downloads.wordgame.example/Neven/downloads/Linux/Neven.zip\n", File.ReadAllText(opened));
     }
 
     [Fact]

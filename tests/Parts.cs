@@ -47,5 +47,8 @@ public class Parts : Play
         p.StandardInput.WriteLine("typed");
         p.StandardInput.Close();
         Assert.Equal("typed\n", p.StandardOutput.ReadToEnd());
+        var run = System.Threading.Tasks.Task.Run(() => Shell.shell("sh", "-c \"cat; head -c 100000 /dev/zero >&2; echo done\""));
+        Assert.True(run.Wait(10000));
+        Assert.Equal("done\n", run.Result);
     }
 }
