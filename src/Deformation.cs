@@ -49,16 +49,18 @@ public class Deformation : MonoBehaviour
 			float total = 0f;
 			RaycastHit hit;
 			float distanse;
+			Vector3 direction;
 			Vector3 tempvert2;
 			// Starts at 1, so vertex 0 is never raycast; its blocked flag stays at the value left
 			// from earlier frames.
 			for (int i = 1; i < (tempVerts.Length); i++)
 			{
 				hit = default(RaycastHit);
-				distanse = transform.TransformVector(verts[i]).magnitude;
+				direction = transform.TransformVector(verts[i]);
+				distanse = direction.magnitude;
 				// Casts from the object's world position along the vertex offset turned into world
 				// space, as far as the vertex's own length.
-				if (Physics.Raycast(transform.position,transform.TransformVector(verts[i]),out hit,distanse))
+				if (Physics.Raycast(transform.position,direction,out hit,distanse))
                 {
 					tempvert2 = transform.InverseTransformPoint(hit.point);
 					blocked[i] = true;
