@@ -41,7 +41,6 @@ public class Selector : MonoBehaviour {
 			var Renderer = (SelectedCubes[i] as HexagonGridObject).HexObject.GetComponentInChildren<MeshRenderer>();
 			var Object = (SelectedCubes[i] as HexagonGridObject).HexObject.GetComponent<WelvalioObject>() as WelvalioObject;
 			Renderer.material = Object.Materials[0];
-			var obje = UnityScript.Lang.Extensions.get_length(Renderer.materials);
 		}
 		LetterGrid.LettersSelected = 0;
 		SelectedCubes.Clear();

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript runtime that the scripts call: UnityScript.Lang.Array (a growable list
-// of objects), UnityScript.Lang.Extensions.get_length and UnityBuiltins.parseInt.
+// of objects) and UnityBuiltins.parseInt.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,11 +43,6 @@ namespace UnityScript.Lang
         public void Clear() { items.Clear(); }
         public void RemoveAt(int index) { items.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-    }
-
-    public static class Extensions
-    {
-        public static int get_length(System.Array a) { return a.Length; }
     }
 }
 
