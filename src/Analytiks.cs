@@ -145,7 +145,7 @@ public class Analytiks : MonoBehaviour
 		// timeZone is never assigned in this class, so it is sent as null unless set elsewhere.
 		var fields=new object[] { "devicetype",devicetype,"osversion",osversion,"deviceversion",deviceversion,"devicemodel",devicemodel,"deviceid",device,"devicememsize",sysmemsize,"videomemsize",videomemsize,"batterylevel",batterle,"batterystatus",batteryst,"screenwidth",screenWidth,"screenheight",screenHeight,"timezone",timeZone,"charset",charset };
 		
-		url += Uri.EscapeDataString(Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields)));
+		url += Uri.EscapeDataString(JsonFx.Json.JsonWriter.Serialize(fields));
 		
 		www = new WWW(url);
 		yield return www;
@@ -206,7 +206,7 @@ public class Analytiks : MonoBehaviour
 		// device type.
 		var fields=new object[] { "event",@event,"session",session,"totalsessions",totalsessions,"runs",runs,"osversion",osversion,"deviceversioType",devicetype,"deviceversion",deviceversion, "devicemodel",devicemodel,"deviceid",device,"timezone",timeZone,"charset",charset,"screenwidth",screenWidth,"screenheight",screenHeight,"mb",mb,"update",update };
 		
-		url += Uri.EscapeDataString(Convert.ToString(JsonFx.Json.JsonWriter.Serialize(fields)));
+		url += Uri.EscapeDataString(JsonFx.Json.JsonWriter.Serialize(fields));
 		
 		
 		var www1 = new WWW(url);

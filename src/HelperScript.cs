@@ -37,12 +37,12 @@ public class HelperScript : MonoBehaviour
             gridheight = 6;
         }
 
-        LetterObjArray = new HexClass[LetterArray.Length] as HexClass[];
+        LetterObjArray = new HexClass[LetterArray.Length];
         for (x = 0; x < LetterArray.Length; x++) {
             LetterObjArray[x] = new HexClass();
             LetterObjArray[x].number = x;
             LetterObjArray[x].letter = LetterArray[x];
-            LetterObjArray[x].adjacents = new HexClass[6] as HexClass[];
+            LetterObjArray[x].adjacents = new HexClass[6];
         }
         for (x = 0; x < gridwidth; x++) {
             for (y = 0; y < gridheight; y++) {
@@ -102,9 +102,7 @@ public class HelperScript : MonoBehaviour
                     CollectedHexes.Add(thehexes);
                 }
 
-                bool addit = false;
                 if (Database.InternalsTable.ContainsKey(theword)) {
-                    addit = true;
                     List<HexClass> listA = new List<HexClass>(prevHexes);
                     listA.Add(currentHex);
                     HexClass[] newHexes = listA.ToArray();

@@ -12,8 +12,4 @@ public class HexagonGridObject
 	public GameObject HexObject;
 	public GameObject LetterObject;
 	public char letter;
-
-    public HexagonGridObject()
-    {
-    }
 }

@@ -127,7 +127,7 @@ public partial class LetterGrid : MonoBehaviour
             Timer = 0;
             for (var i = 0; i < MappedHexArray.length; i++)
             {
-                var NevenObject = ((GameObject) MappedHexArray[i]).GetComponent<global::WelvalioObject>();
+                var NevenObject = ((GameObject) MappedHexArray[i]).GetComponent<WelvalioObject>();
                 if (!NevenObject.Selected)
                 {
                     var MeshRenderer = ((GameObject) MappedHexArray[i]).GetComponentInChildren<UnityEngine.MeshRenderer>();

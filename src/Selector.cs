@@ -39,7 +39,7 @@ public class Selector : MonoBehaviour {
 		FormedWord = string.Empty;
 		for (var i = 0; i < SelectedCubes.length; i++) {
 			var Renderer = (SelectedCubes[i] as HexagonGridObject).HexObject.GetComponentInChildren<MeshRenderer>();
-			var Object = (SelectedCubes[i] as HexagonGridObject).HexObject.GetComponent<WelvalioObject>() as WelvalioObject;
+			var Object = (SelectedCubes[i] as HexagonGridObject).HexObject.GetComponent<WelvalioObject>();
 			Renderer.material = Object.Materials[0];
 		}
 		LetterGrid.LettersSelected = 0;
@@ -135,10 +135,8 @@ public class Selector : MonoBehaviour {
 		if (LastSelected == null) Pass = true;
 		else if (CompareObjects(LastSelected, SelectedObject)) Pass = true;
 		if (Pass) {
-			var ArrayCount = 0;
 			for (var i = 0; i < LetterGrid.LetterGridArray.length; i++) {
 				for (var y = 0; y < (LetterGrid.LetterGridArray[i] as UnityScript.Lang.Array).length; y++) {
-					ArrayCount++;
 					if (SelectedObject == ((LetterGrid.LetterGridArray[i] as UnityScript.Lang.Array)[y] as HexagonGridObject).HexObject) {
 						SelectedCubes.Push((LetterGrid.LetterGridArray[i] as UnityScript.Lang.Array)[y] as HexagonGridObject);
 						letter = ((LetterGrid.LetterGridArray[i] as UnityScript.Lang.Array)[y] as HexagonGridObject).letter;

@@ -27,28 +27,27 @@ public class WordDatabase : MonoBehaviour {
 	
 	public virtual System.Collections.IEnumerator LoadDatabase() {
 		if (GUISettingss.selectionLanguage == 0) {
-			wordsText = (string)englishWords.text;
+			wordsText = englishWords.text;
 		}
 		if (GUISettingss.selectionLanguage == 1) {
-			wordsText = (string)frenchWords.text;
+			wordsText = frenchWords.text;
 		}
 		if (GUISettingss.selectionLanguage == 2) {
-			wordsText = (string)germanWords.text;
+			wordsText = germanWords.text;
 		}
 		if (GUISettingss.selectionLanguage == 3) {
-			wordsText = (string)italianWords.text;
+			wordsText = italianWords.text;
 		}
 		if (GUISettingss.selectionLanguage == 4) {
-			wordsText = (string)portugueseWords.text;
+			wordsText = portugueseWords.text;
 		}
 		if (GUISettingss.selectionLanguage == 5) {
-			wordsText = (string)spanishWords.text;
+			wordsText = spanishWords.text;
 		}
 		
-		WordArray = new UnityScript.Lang.Array();
 		// Splits on newline only, so lines with a trailing carriage return keep it and would not
 		// match typed words.
-		WordArray = (UnityScript.Lang.Array) (System.Array)wordsText.Split("\n"[0]);
+		WordArray = wordsText.Split("\n"[0]);
 					
 		int index = 0;
 		int indexinternal = 0;
@@ -61,7 +60,7 @@ public class WordDatabase : MonoBehaviour {
 		while (x < WordArray.length) {
 			Word = (string)WordArray[x];
 			
-			if (Word != (string)null && Word.Length > 0) {
+			if (Word != null && Word.Length > 0) {
 				// Hashtable.Add throws on a duplicate key, so a word repeated in the list stops
 				// loading and no grid is created.
 				WordTable.Add(Word, index);
