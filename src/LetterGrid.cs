@@ -171,8 +171,8 @@ public partial class LetterGrid : MonoBehaviour
     {
         int w;
         int h;
-        float widthD = Screen.height;
-        float heightD = Screen.width;
+        float heightD = Screen.height;
+        float widthD = Screen.width;
 
         screenHeight = Screen.height;
         screenWidth = Screen.width;
@@ -181,26 +181,26 @@ public partial class LetterGrid : MonoBehaviour
         {
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),
                 new Vector3(1.0F * Screen.width / GUISettingss.widthLimit, 1.0F * Screen.width / GUISettingss.widthLimit, 1));
-            heightD = GUISettingss.widthLimit;
-            widthD = GUISettingss.widthLimit * Screen.height / Screen.width;
+            widthD = GUISettingss.widthLimit;
+            heightD = GUISettingss.widthLimit * Screen.height / Screen.width;
         }
 
         if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.isMobile)
         {
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),
                 new Vector3(1.0F * Screen.width / GUISettingss.widthLimit, 1.0F * Screen.width / GUISettingss.widthLimit, 1));
-            heightD = GUISettingss.widthLimit;
-            widthD = GUISettingss.widthLimit * Screen.height / Screen.width;
+            widthD = GUISettingss.widthLimit;
+            heightD = GUISettingss.widthLimit * Screen.height / Screen.width;
         }
         else
         {
-            heightD = Screen.width;
-            widthD = Screen.height;
+            widthD = Screen.width;
+            heightD = Screen.height;
         }
 
 
-        if (!GUISettingss.relaxMode) GUI.Label(new Rect(20, widthD - 30, 300, 25), LanguageManager.GetText("Score") + ": " + FinalScore.ToString(), leftStyle);
-        if (GUISettingss.timeAttack) GUI.Label(new Rect(heightD / 2 - 55, widthD - 30, 100, 25), LanguageManager.GetText("Time") + ": " + theTime, leftStyle);
+        if (!GUISettingss.relaxMode) GUI.Label(new Rect(20, heightD - 30, 300, 25), LanguageManager.GetText("Score") + ": " + FinalScore.ToString(), leftStyle);
+        if (GUISettingss.timeAttack) GUI.Label(new Rect(widthD / 2 - 55, heightD - 30, 100, 25), LanguageManager.GetText("Time") + ": " + theTime, leftStyle);
 
         var checking = false;
 
@@ -215,10 +215,10 @@ public partial class LetterGrid : MonoBehaviour
         }
 
         if (delayedWord == string.Empty)
-            GUI.Box(new Rect(heightD - 320, widthD - 30, 300, 25), LanguageManager.GetText("Word") + ": " + delayedWord, rightStyle);
+            GUI.Box(new Rect(widthD - 320, heightD - 30, 300, 25), LanguageManager.GetText("Word") + ": " + delayedWord, rightStyle);
         else
         {
-            if (GUI.Button(new Rect(heightD - 220, widthD - 30, 200, 25), LanguageManager.GetText("Word") + ": " + delayedWord, titleStyle))
+            if (GUI.Button(new Rect(widthD - 220, heightD - 30, 200, 25), LanguageManager.GetText("Word") + ": " + delayedWord, titleStyle))
             {
                 var urlsection = string.Empty;
                 if (GUISettingss.selectionLanguage == 0) urlsection = "http://en.";
@@ -233,8 +233,8 @@ public partial class LetterGrid : MonoBehaviour
 
         if (!checking) delayedWord = Selector.FormedWord;
 
-        float sizeX = heightD * 0.5f - 360;
-        float sizeY = widthD * 0.5f - 360;
+        float sizeX = widthD * 0.5f - 360;
+        float sizeY = heightD * 0.5f - 360;
         w = 720;
         h = 720;
 
