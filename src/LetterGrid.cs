@@ -184,14 +184,6 @@ public partial class LetterGrid : MonoBehaviour
             widthD = GUISettingss.widthLimit;
             heightD = GUISettingss.widthLimit * Screen.height / Screen.width;
         }
-
-        if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.isMobile)
-        {
-            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),
-                new Vector3(1.0F * Screen.width / GUISettingss.widthLimit, 1.0F * Screen.width / GUISettingss.widthLimit, 1));
-            widthD = GUISettingss.widthLimit;
-            heightD = GUISettingss.widthLimit * Screen.height / Screen.width;
-        }
         else
         {
             widthD = Screen.width;
