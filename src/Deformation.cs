@@ -48,7 +48,7 @@ public class Deformation : MonoBehaviour
 			var tempVerts = sMesh.vertices;
 			float total = 0f;
 			RaycastHit hit;
-			float distanse;
+			float distance;
 			Vector3 direction;
 			Vector3 tempvert2;
 			// Starts at 1, so vertex 0 is never raycast; its blocked flag stays at the value left
@@ -57,10 +57,10 @@ public class Deformation : MonoBehaviour
 			{
 				hit = default(RaycastHit);
 				direction = transform.TransformVector(verts[i]);
-				distanse = direction.magnitude;
+				distance = direction.magnitude;
 				// Casts from the object's world position along the vertex offset turned into world
 				// space, as far as the vertex's own length.
-				if (Physics.Raycast(transform.position,direction,out hit,distanse))
+				if (Physics.Raycast(transform.position,direction,out hit,distance))
                 {
 					tempvert2 = transform.InverseTransformPoint(hit.point);
 					blocked[i] = true;
@@ -81,8 +81,8 @@ public class Deformation : MonoBehaviour
 					// Moves free vertices toward 3x their position; with MeshValue 0.1, weight 5
 					// and total 2 the factor is 1, giving the full 3x. Lerp clamps it to 0..1.
 					tempVerts[i] = Vector3.Lerp(tempVerts[i],3 * tempVerts[i],MeshValue * multvalues[i] * total);
-					distanse = verts[i].magnitude;
-					if (Physics.Raycast(transform.position,verts[i],out hit,distanse)){tempvert2 = transform.InverseTransformPoint(hit.point);}
+					distance = verts[i].magnitude;
+					if (Physics.Raycast(transform.position,verts[i],out hit,distance)){tempvert2 = transform.InverseTransformPoint(hit.point);}
 				}
 			sMesh.vertices = tempVerts;
 		}

@@ -115,9 +115,9 @@ public class LanguageManager : MonoBehaviour
                 string[] onlines = newLangVersions.Split('\n');
                 string[] lines = GUISettingss.langsVersions.Split('\n');
                 for (int i = 0; i < onlines.Length; i++) {
-                    string[] newlLangInfo = onlines[i].Split(',');
+                    string[] newLangInfo = onlines[i].Split(',');
                     string[] langInfo = (i < lines.Length ? lines[i] : "").Split(',');
-                    int newVer = newlLangInfo.Length > 1 ? int.Parse(newlLangInfo[1]) : 0;
+                    int newVer = newLangInfo.Length > 1 ? int.Parse(newLangInfo[1]) : 0;
                     int oldVer;
                     if (langInfo.Length > 1)
                         oldVer = int.Parse(langInfo[1]);
@@ -126,7 +126,7 @@ public class LanguageManager : MonoBehaviour
 
                     if (newVer > oldVer) {
 
-                        WWW www = new WWW(langsURL + newlLangInfo[0] + ".txt");
+                        WWW www = new WWW(langsURL + newLangInfo[0] + ".txt");
                         yield return www;
 
                         if (!string.IsNullOrEmpty(www.error)) {
@@ -135,10 +135,10 @@ public class LanguageManager : MonoBehaviour
                             newLangVersions = GUISettingss.langsVersions;
                         } else {
                             byte[] theFile = www.bytes;
-                            if (IsInLangsFolder(newlLangInfo[0]))
-                                File.WriteAllBytes(langspath + separator + newlLangInfo[0] + ".txt", theFile);
+                            if (IsInLangsFolder(newLangInfo[0]))
+                                File.WriteAllBytes(langspath + separator + newLangInfo[0] + ".txt", theFile);
                             else
-                                Debug.Log("Invalid language name: " + newlLangInfo[0]);
+                                Debug.Log("Invalid language name: " + newLangInfo[0]);
                         }
                     }
                 }
@@ -199,16 +199,16 @@ public class LanguageManager : MonoBehaviour
     static public string HindiFixer(string originalText)
     {
         string[] words = originalText.Split(' ');
-        char favorite = '\u093F';
-        string chars = favorite + "";
+        char iSign = '\u093F';
+        string chars = iSign + "";
 
         for (int i = 0; i < words.Length; i++) {
             if (words[i].Contains(chars)) {
                 char[] letters = words[i].ToCharArray();
                 for (int x = 1; x < letters.Length; x++) {
-                    if (letters[x] == favorite) {
+                    if (letters[x] == iSign) {
                         letters[x] = letters[x - 1];
-                        letters[x - 1] = favorite;
+                        letters[x - 1] = iSign;
                     }
                 }
                 words[i] = new string(letters);

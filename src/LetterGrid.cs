@@ -381,10 +381,10 @@ public partial class LetterGrid : MonoBehaviour
         string assignedLetter = null;
         string lastAssignedLetter = null;
 
-        var LetLimit = totalLetters / 3;
-        var souLetCount = 0;
+        var vowelLimit = totalLetters / 3;
+        var vowelCount = 0;
 
-        while (souLetCount < LetLimit)
+        while (vowelCount < vowelLimit)
         {
             for (var j = 0; j < totalLetters; j++)
             {
@@ -400,7 +400,7 @@ public partial class LetterGrid : MonoBehaviour
                         assignedLetter == "e" ||
                         assignedLetter == "i" ||
                         assignedLetter == "o" ||
-                        assignedLetter == "u") souLetCount++;
+                        assignedLetter == "u") vowelCount++;
 
                     LetterArray = LetterArray + assignedLetter;
 
@@ -409,10 +409,10 @@ public partial class LetterGrid : MonoBehaviour
                 else { j--; }
             }
 
-            if (souLetCount != LetLimit)
+            if (vowelCount != vowelLimit)
             {
                 LetterArray = string.Empty;
-                souLetCount = 0;
+                vowelCount = 0;
             }
         }
 
